@@ -1,0 +1,46 @@
+using UnityEngine;
+
+public class AliveCityManager : MonoBehaviour
+{
+	public GameObject[] prefabsToSpawn;
+
+	public Transform[] pointsToTransformAt;
+
+	public Transform[] pointsToTransformAt1;
+
+	private void Start()
+	{
+		randomlySpawnBarrels();
+	}
+
+	private void spawnPrefabsAccordingToValues()
+	{
+	}
+
+	private void Update()
+	{
+	}
+
+	/// <summary>
+	/// For each point, a random prefab index is picked. Only indices 0 and 1 spawn anything, 10
+	/// units to the point's right with the prefab's own rotation. Any other index leaves that point
+	/// empty.
+	/// </summary>
+	public void randomlySpawnBarrels()
+	{
+		for (int i = 0; i < pointsToTransformAt.Length; i++)
+		{
+			int num = Random.Range(0, prefabsToSpawn.Length);
+			if (num == 0)
+			{
+				Vector3 position = pointsToTransformAt[i].transform.position + pointsToTransformAt[i].transform.right * 10f;
+				Object.Instantiate(prefabsToSpawn[num], position, prefabsToSpawn[num].transform.rotation);
+			}
+			else if (num == 1)
+			{
+				Vector3 position2 = pointsToTransformAt[i].transform.position + pointsToTransformAt[i].transform.right * 10f;
+				Object.Instantiate(prefabsToSpawn[num], position2, prefabsToSpawn[num].transform.rotation);
+			}
+		}
+	}
+}

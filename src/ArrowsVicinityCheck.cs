@@ -1,0 +1,49 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class ArrowsVicinityCheck : MonoBehaviour
+{
+	private GameObject objectToDisable;
+
+	private string tagToFollow = "Player";
+
+	private float distanceToOn = 150f;
+
+	private List<GameObject> toFollow = new List<GameObject>();
+
+	private void Start()
+	{
+		objectToDisable = base.transform.GetChild(0).gameObject;
+		toFollow.Add(PlayerManager.instance.car);
+		toFollow.Add(PlayerManager.instance.robot);
+		StartCoroutine(checkVicinity());
+	}
+
+	private void Update()
+	{
+	}
+
+	/// <summary>
+	/// Every 2 seconds, the first child is hidden and then shown again only if the car or the robot
+	/// is within 150 units.
+	/// </summary>
+	private IEnumerator checkVicinity()
+	{
+		objectToDisable.SetActive(false);
+		if (toFollow.Count > 0)
+		{
+			foreach (GameObject item in toFollow)
+			{
+				if (Vector3.Distance(item.transform.position, base.transform.position) < distanceToOn)
+				{
+					objectToDisable.SetActive(true);
+					break;
+				}
+			}
+		}
+		yield return new WaitForSeconds(2f);
+		// Restarting keeps the check going until this object is disabled or destroyed.
+		StartCoroutine(checkVicinity());
+	}
+}
