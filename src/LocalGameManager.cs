@@ -151,9 +151,7 @@ public class LocalGameManager : MonoBehaviour
                 seqComplete=PlayerPrefs.GetInt("seqComp");
             }
             currentScene=UnityEngine.Random.Range(0,customScenes.Length);
-            // This key differs in case from the "CurrentScene" key read in Start, so PlayerPrefs
-            // treats them as separate entries.
-            PlayerPrefs.SetInt("currentScene",currentScene);
+            PlayerPrefs.SetInt("CurrentScene",currentScene);
         }
         // The rate prompt appears on every second completion, for example the 2nd and 4th, until
         // the player has rated. Otherwise polling starts for the next objective.

@@ -187,7 +187,7 @@ public class MechEnemyAi : MonoBehaviour
         }
         if (shootType == ShootType.rocket)
         {
-            anim.Play(animClipClass.shootCanon.name);
+            anim.Play(animClipClass.shootRocket.name);
         }
         // isShooting ensures only one firing coroutine runs at a time; each volley takes 2
         // seconds.

@@ -92,7 +92,7 @@ namespace NPC
         protected override void Move(Transform target)
         {
             anim.SetBool(humanoidValues.walkAnim, true);
-            haswayTarget = true;
+            hasTarget = true;
             base.Move(target);
             Invoke("CheckingMovement", 1f);
         }
@@ -155,7 +155,7 @@ namespace NPC
                 MuzzleFlash();
                 if(hit.collider.tag == values.tagToDetect)
                 {
-                    hit.collider.gameObject.SendMessage("TakeDamge", 10, SendMessageOptions.DontRequireReceiver);
+                    hit.collider.gameObject.SendMessage("ApplyDamage", 10, SendMessageOptions.DontRequireReceiver);
                 }
             }
             if(isAlive)

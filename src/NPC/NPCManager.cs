@@ -28,7 +28,7 @@ namespace NPC
         /// </summary>
         protected void Init()
         {
-            currentHealth = maxHealth;
+            currentHealth = npcValues.maxHealth;
            
         }
 

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class HumanoidAi : HEnemy
+{
+    public GameObject pointer;
+}

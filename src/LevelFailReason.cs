@@ -1,0 +1,6 @@
+public enum LevelFailReason
+{
+    healthDown,
+    carReach,
+    timeUp
+}

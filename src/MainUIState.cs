@@ -1,0 +1,7 @@
+public enum MainUIState
+{
+    MainMenu,
+    LevelSelect,
+    CharacterSelect,
+    Misc
+}

@@ -1,0 +1,7 @@
+namespace NPC
+{
+    public enum NPCType
+    {
+        humanoid
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlayerCarHealth : MonoBehaviour
+{
+    public float currentHealth;
+}

@@ -1,0 +1,6 @@
+public enum SharkRobotEnemiesCategory
+{
+    robo,
+    skull,
+    floatingObjects
+}

@@ -1,0 +1,11 @@
+public enum UIState
+{
+    gamePlay,
+    pause,
+    resume,
+    rateUS,
+    levelCompleteVideoPanel,
+    rewardedVideo,
+    levelComplete,
+    levelFail
+}
