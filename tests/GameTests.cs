@@ -109,7 +109,7 @@ public class GameTests : Play
         Assert.Equal(0, PlayerPrefs.GetInt("seqComp"));
         Wait(0.6f);
         Assert.False(Shown("RateUsPanel"));
-        Manager.CancelInvoke();
+        Manager.CancelInvoke("CheckingForObjective");
         Manager.OnComplete();
         Assert.Equal(1, PlayerPrefs.GetInt("seqComp"));
         Wait(0.6f);

@@ -54,6 +54,13 @@ public class MissionTests : Play
         Mega.StartMission(null, "Nowhere");
         Assert.True(Semi("Enemy").isActive);
         Assert.False(Mega.hasMission);
+        bool called = false;
+        Mega.StartMission(() => called = true);
+        Mega.OnMissionFail();
+        Assert.Contains("Analytics: level fail", Output);
+        Assert.False(Mega.hasMission);
+        Mega.EndMission();
+        Assert.False(called);
     }
 
     [Fact]

@@ -82,8 +82,6 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static bool Linecast(Vector3 start, Vector3 end) => Linecast(start, end, out _);
-
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = -1)
         {
             hitInfo = default;
@@ -117,10 +115,9 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public RigidbodyConstraints constraints;
-        public float mass = 1f;
         public Vector3 velocity;
 
-        public void AddForce(Vector3 force) => velocity += force / mass;
+        public void AddForce(Vector3 force) => velocity += force;
 
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
         {

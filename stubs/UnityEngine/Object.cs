@@ -161,9 +161,6 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
-        public static GameObject Find(string name) => EngineLoop.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
     }
 
     public enum SendMessageOptions
@@ -222,8 +219,6 @@ namespace UnityEngine
 
         public void CancelInvoke(string methodName) => EngineLoop.invokes.RemoveAll(c => c.owner == this && c.method == methodName);
 
-        public void CancelInvoke() => EngineLoop.invokes.RemoveAll(c => c.owner == this);
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             Coroutine c = new Coroutine { owner = this, routine = routine };
@@ -231,8 +226,6 @@ namespace UnityEngine
             c.Step();
             return c;
         }
-
-        public void StopAllCoroutines() => EngineLoop.routines.RemoveAll(r => r.owner == this);
     }
 
     public class ScriptableObject : Object
@@ -263,7 +256,15 @@ namespace UnityEngine
         internal void Step()
         {
             frame = EngineLoop.frame;
-            done = !routine.MoveNext();
+            try
+            {
+                done = !routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e.GetType().Name + ": " + e.Message + " in a coroutine of " + owner.GetType().Name);
+                done = true;
+            }
             wait = done ? null : routine.Current;
             if (wait is WaitForSeconds w) w.until = Time.time + w.seconds;
             if (done) EngineLoop.routines.Remove(this);
