@@ -275,8 +275,11 @@ public static class Scenes
             s.spawmPostion = Point("ConvoySpawn", convoy, 270f, 0f, 100f);
         });
         GameObject escorts = Obj("EscortSpawner", convoy);
-        Add<SceneEnemiesSpawner>(escorts, e => e.points = new[] { Point("EscortPoint1", escorts, 320f, 0f, 150f), Point("EscortPoint2", escorts, 280f, 0f, 250f) });
-        escorts.GetComponent<SceneEnemiesSpawner>().enemy = turret;
+        Add<SceneEnemiesSpawner>(escorts, e =>
+        {
+            e.enemy = turret;
+            e.points = new[] { Point("EscortPoint1", escorts, 320f, 0f, 150f), Point("EscortPoint2", escorts, 280f, 0f, 250f) };
+        });
 
         GameObject spawnPoints = Obj("SpawnPoints");
         List<Transform> points = new List<Transform>();

@@ -85,7 +85,7 @@ namespace UnityEngine
             List<MonoBehaviour> live = Live<MonoBehaviour>();
             foreach (MonoBehaviour mb in live.Where(m => !m.started))
             {
-                if (!Running(mb) || mb.started) continue;
+                if (!Running(mb)) continue;
                 mb.started = true;
                 Send(mb, "Start");
             }
@@ -116,9 +116,10 @@ namespace UnityEngine
             {
                 body.transform.position += body.velocity * deltaTime;
             }
-            foreach ((Object target, float due) in destroys.Where(d => d.due <= time).ToList())
+            List<(Object target, float due)> dueNow = destroys.Where(d => d.due <= time).ToList();
+            destroys.RemoveAll(d => d.due <= time);
+            foreach ((Object target, float due) in dueNow)
             {
-                destroys.Remove((target, due));
                 if (target) DestroyNow(target);
             }
             if (pendingScene.HasValue)

@@ -75,7 +75,7 @@ namespace UnityEngine
         // Animation events, each "bool:Message": the message is sent to the object whenever that
         // bool is set true, as the clip it starts would reach the event.
         public List<string> events = new List<string>();
-        [NonSerialized] readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
         public void SetBool(string name, bool value)
         {

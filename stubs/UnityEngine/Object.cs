@@ -209,8 +209,8 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        [NonSerialized] internal bool awoken;
-        [NonSerialized] internal bool started;
+        internal bool awoken;
+        internal bool started;
 
         public void Invoke(string methodName, float time) => EngineLoop.invokes.Add(new EngineLoop.Call { owner = this, method = methodName, due = Time.time + time, rate = -1f });
 
