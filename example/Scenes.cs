@@ -153,7 +153,6 @@ public static class Scenes
         jet.tag = "Player";
         Add<Collider>(jet, c => c.radius = 2f);
         Add<JetController>(jet, j => j.sld = throttle);
-        Add<PlayerCarHealth>(jet, h => h.currentHealth = 100f);
         GameObject robot = Obj("Robot", active: false);
         robot.tag = "Player";
         Add<Collider>(robot, c => c.radius = 1f);
@@ -308,31 +307,29 @@ public static class Scenes
             d.dealPoint = Point("DealPoint", null, -300f, 0f, 300f);
         });
         GameObject megaMission = Obj("MegaMissionManager");
-        MissionManager Mission(string name, string type, Action<SemiMission> set)
+        SemiMission Semi(string name, string type, Action<SemiMission> set) => Add<SemiMission>(Obj(name + "Mission", megaMission), m =>
         {
-            SemiMission semi = Add<SemiMission>(Obj(name + "Mission", megaMission), m =>
-            {
-                m.missionType = type;
-                m.position = points;
-                m.totalEnemiesToSpawn = 2;
-                m.startHeading = name;
-                m.endHeading = name + " done";
-                set(m);
-            });
-            return Add<MissionManager>(Obj(name + "Missions", megaMission), m =>
-            {
-                m.missionName = name;
-                m.semiMissions.Add(semi);
-            });
-        }
+            m.missionType = type;
+            m.position = points;
+            m.totalEnemiesToSpawn = 2;
+            m.startHeading = name;
+            m.endHeading = name + " done";
+            set(m);
+        });
+        MissionManager Missions(string name, params SemiMission[] semis) => Add<MissionManager>(Obj(name + "Missions", megaMission), m =>
+        {
+            m.missionName = name;
+            m.semiMissions.AddRange(semis);
+        });
         Add<MegaMissionManager>(megaMission, m =>
         {
             m.missions = new List<MissionManager>
             {
-                Mission("Enemy", "Enemies", s => { s.hasWaves = true; s.totalWaves = 1; s.wavesEnemies.Add(1); s.hasTimeLimit = true; s.startTime = 90f; s.upRoof = true; }),
-                Mission("Chase", "Chase", s => { s.aiMission = true; s.drug = drug; s.totalEnemiesToSpawn = 1; }),
-                Mission("Capture", "MissionCapture", s => s.yard = true),
-                Mission("Reach", "MissionReach", s => s.totalEnemiesToSpawn = 1)
+                Missions("Enemy",
+                    Semi("Enemy", "Enemies", s => { s.hasWaves = true; s.totalWaves = 1; s.wavesEnemies.Add(1); s.hasTimeLimit = true; s.startTime = 90f; s.upRoof = true; }),
+                    Semi("Capture", "MissionCapture", s => s.yard = true),
+                    Semi("Reach", "MissionReach", s => s.totalEnemiesToSpawn = 1)),
+                Missions("Chase", Semi("Chase", "Chase", s => { s.aiMission = true; s.drug = drug; s.totalEnemiesToSpawn = 1; }))
             };
             m.objectiveStartShooting = new[] { "Take out the gunmen", "Clear the rooftops" };
             m.objectiveStartCarChase = new[] { "Stop the deal car" };

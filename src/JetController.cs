@@ -1,12 +1,12 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class JetController : MonoBehaviour
+public class JetController : PlayerCarHealth
 {
     public Slider sld;
     public float speed = 20f;
     public float maxHealth = 100f;
-    public float currentHealh;
+    public float currentHealh { get => currentHealth; set => currentHealth = value; }
 
     void Start()
     {

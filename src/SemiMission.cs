@@ -412,6 +412,7 @@ public class SemiMission : MonoBehaviour
             {
                 drug.Reset();
             }
+            TimeManager.instance.TurnOff();
             callNextMissionOnCompletion();
             callNextMissionOnCompletion = null;
 

@@ -42,6 +42,9 @@ public class TruckScene : CustomSceneMangement
     {
         ObjectiveManager.instance.StartText(missionStatement, heading);
         targetAchieve = false;
+        totalDestroyed = 0;
+        remainingTrucks = 0;
+        isSpawing = false;
         enemSpawner = GetComponentInChildren<SceneEnemiesSpawner>();
         Spawn();
         Invoke("SetPlayer", 0.4f);

@@ -18,7 +18,7 @@ public class MissionTests : Play
         Mega.StartMission(() => completed = true);
         Assert.True(Mega.hasMission);
         Assert.Contains("Analytics: level start " + Mega.missions.IndexOf(Mega.currentMission), Output);
-        SemiMission semi = Mega.currentMission.semiMissions[0];
+        SemiMission semi = Mega.currentMission.semiMissions.Single(s => s.isActive);
         Assert.True(semi.isActive);
         Assert.Equal(semi.totalEnemiesToSpawn, semi.temp.Count);
         Assert.Equal(semi.temp.Count, semi.temp.Select(e => e.transform.position.ToString()).Distinct().Count());
@@ -49,11 +49,16 @@ public class MissionTests : Play
         Assert.All(picks, p => Assert.InRange(p, 0, 1));
         Assert.InRange(picks.Count(p => p == 0), 5800, 6400);
         Assert.Equal(1, Mega.missonManager("Chase"));
-        Assert.Equal(3, Mega.missonManager("Reach"));
         Assert.Equal(0, Mega.missonManager("Nowhere"));
         Mega.StartMission(null, "Nowhere");
-        Assert.True(Semi("Enemy").isActive);
+        Assert.Single(Mega.missions[0].semiMissions, s => s.isActive);
         Assert.False(Mega.hasMission);
+        for (int i = 0; i < 30; i++)
+        {
+            Mega.StartMission(() => { });
+            Mega.OnMissionFail();
+        }
+        Assert.All(new[] { "Enemy", "Capture", "Reach", "Chase" }, n => Assert.True(Semi(n).isActive));
         bool called = false;
         Mega.StartMission(() => called = true);
         Mega.OnMissionFail();
@@ -78,7 +83,7 @@ public class MissionTests : Play
     {
         Game(tutorialDone: 0);
         SemiMission enemies = Semi("Enemy");
-        Mega.StartMission(null, "Enemy");
+        enemies.StartMission(() => { });
         Wait(1f);
         Assert.True(enemies.temp.All(e => e.GetComponent<HumanoidAi>().pointer.activeSelf));
         Assert.All(enemies.temp, e => Assert.Contains(e, enemies.position.Select(p => p.GetComponent<SpawnPointInfo>().spawned)));
@@ -90,9 +95,10 @@ public class MissionTests : Play
         enemies.temp[0].SendMessage("TakeDamage", 100);
         Wait(3f);
         Assert.False(enemies.isActive);
+        Assert.False(Shown("Timer"));
 
         SemiMission capture = Semi("Capture");
-        Mega.StartMission(null, "Capture");
+        capture.StartMission(() => { });
         Assert.True(Shown("Arrows"));
         Move("Jet", capture.temp[0].transform.position.x, 0f, 3f);
         Wait(3.1f);
@@ -103,13 +109,13 @@ public class MissionTests : Play
         Assert.False(capture.isActive);
 
         SemiMission reach = Semi("Reach");
-        Get<PlayerCarHealth>("Jet").currentHealth = 20f;
-        Mega.StartMission(null, "Reach");
+        Send("Jet", "ApplyDamage", 80);
+        reach.StartMission(() => { });
         Wait(1f);
         Assert.False(Shown("Arrows"));
         reach.temp[0].SendMessage("TakeDamage", 100);
         Wait(3.1f);
-        Assert.Equal(100f, Get<PlayerCarHealth>("Jet").currentHealth);
+        Assert.Equal(100f, Get<JetController>("Jet").currentHealh);
         Assert.False(reach.isActive);
 
         SemiMission chase = Semi("Chase");
@@ -129,7 +135,7 @@ public class MissionTests : Play
     {
         Game();
         SemiMission semi = Semi("Reach");
-        Mega.StartMission(null, "Reach");
+        semi.StartMission(() => { });
         GameObject first = semi.temp[0];
         Press(KeyCode.Z);
         Assert.Equal(2, semi.temp.Count);

@@ -178,6 +178,9 @@ public class WorldTests : Play
         Wait(1.1f);
         Assert.False(npc.ishit);
         Assert.True(npc.onHitAlert);
+        float health = Get<JetController>("Jet").currentHealh;
+        Wait(2f);
+        Assert.True(Get<JetController>("Jet").currentHealh < health);
     }
 
     [Fact]

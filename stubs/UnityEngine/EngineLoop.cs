@@ -103,6 +103,10 @@ namespace UnityEngine
                     if (call.owner) Send(call.owner, call.method);
                 }
             }
+            foreach (Animator animator in Live<Animator>())
+            {
+                animator.Tick();
+            }
             foreach (Coroutine c in routines.ToList())
             {
                 if (c.owner == null) routines.Remove(c);
@@ -216,21 +220,25 @@ namespace UnityEngine
             if (method == null) return false;
             ParameterInfo[] parameters = method.GetParameters();
             object[] values = new object[parameters.Length];
-            for (int i = 0; i < values.Length; i++)
-            {
-                Type type = parameters[i].ParameterType;
-                values[i] = i < args.Length ? Argument(args[i], type)
-                    : parameters[i].HasDefaultValue ? parameters[i].DefaultValue
-                    : type.IsValueType ? Activator.CreateInstance(type) : null;
-            }
             try
             {
+                for (int i = 0; i < values.Length; i++)
+                {
+                    Type type = parameters[i].ParameterType;
+                    values[i] = i < args.Length ? Argument(args[i], type)
+                        : parameters[i].HasDefaultValue ? parameters[i].DefaultValue
+                        : type.IsValueType ? Activator.CreateInstance(type) : null;
+                }
                 method.Invoke(target, values);
             }
             catch (TargetInvocationException e)
             {
                 Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message + " in " + target.GetType().Name + "." + name
                     + "\n" + e.InnerException.StackTrace);
+            }
+            catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException || e is ArgumentException)
+            {
+                Debug.LogError(e.GetType().Name + ": " + e.Message + " in " + target.GetType().Name + "." + name);
             }
             return true;
         }

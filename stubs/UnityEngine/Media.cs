@@ -73,14 +73,20 @@ namespace UnityEngine
     {
         public string state;
         // Animation events, each "bool:Message": the message is sent to the object whenever that
-        // bool is set true, as the clip it starts would reach the event.
+        // bool is set true, as the clip it starts would reach the event. A state played by name
+        // lasts one clip (1 s); then the bools' clips come back and their events fire once.
         public List<string> events = new List<string>();
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        float playedUntil = -1f;
 
         public void SetBool(string name, bool value)
         {
             bools[name] = value;
-            if (!value) return;
+            if (value) Fire(name);
+        }
+
+        void Fire(string name)
+        {
             foreach (string e in events)
             {
                 if (e.StartsWith(name + ":")) gameObject.SendMessage(e.Substring(name.Length + 1), null, SendMessageOptions.DontRequireReceiver);
@@ -89,7 +95,22 @@ namespace UnityEngine
 
         public bool GetBool(string name) => bools.TryGetValue(name, out bool value) && value;
 
-        public void Play(string stateName) => state = stateName;
+        public void Play(string stateName)
+        {
+            state = stateName;
+            playedUntil = Time.time + 1f;
+        }
+
+        internal void Tick()
+        {
+            if (playedUntil < 0f || Time.time < playedUntil) return;
+            playedUntil = -1f;
+            state = null;
+            foreach (string name in new List<string>(bools.Keys))
+            {
+                if (bools[name]) Fire(name);
+            }
+        }
     }
 }
 
