@@ -236,7 +236,7 @@ namespace UnityEngine
                 Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message + " in " + target.GetType().Name + "." + name
                     + "\n" + e.InnerException.StackTrace);
             }
-            catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException || e is ArgumentException)
+            catch (Exception e)
             {
                 Debug.LogError(e.GetType().Name + ": " + e.Message + " in " + target.GetType().Name + "." + name);
             }
