@@ -372,6 +372,16 @@ public static class Scenes
             m.shootType = MechEnemyAi.ShootType.rocket;
             m.modelType = MechEnemyAi.ModelType.mech;
         });
+        GameObject antiAircraft = Obj("AntiAircraftUnit", null, -400f, 0f, 400f);
+        Add<MechEnemyAi>(antiAircraft, m =>
+        {
+            Set(m, "health", new Health { totalHealth = 50 });
+            Set(m, "mechTypeProp", new MechTypeClass());
+            m.target = jet.transform;
+            m.bullet = EngineLoop.Prefab("Shell");
+            m.spawnPoints = new[] { Point("AntiAircraftBarrel", antiAircraft, -400f, 3f, 402f) };
+            m.modelType = MechEnemyAi.ModelType.antiAircraft;
+        });
         GameObject mine = Obj("SeaMine", null, -400f, 0f, 0f);
         Add<Rigidbody>(mine, r => r.constraints = RigidbodyConstraints.FreezeAll);
         Add<MeshRenderer>(Obj("MineShell", mine, -400f, 0f, 0f), r => r.material = new Material("MineMetal"));

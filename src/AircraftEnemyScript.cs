@@ -92,7 +92,7 @@ public class AircraftEnemyScript : MonoBehaviour
 			}
 			else
 			{
-				base.transform.LookAt(base.transform.forward);
+				base.transform.LookAt(base.transform.position + base.transform.forward);
 			}
 		}
 	}

@@ -25,23 +25,23 @@ public class ArrowsVicinityCheck : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Every 2 seconds, the first child is hidden and then shown again only if the car or the robot
-	/// is within 150 units.
+	/// Every 2 seconds, the first child is shown only if the car or the robot is within 150 units.
 	/// </summary>
 	private IEnumerator checkVicinity()
 	{
-		objectToDisable.SetActive(false);
+		bool near = false;
 		if (toFollow.Count > 0)
 		{
 			foreach (GameObject item in toFollow)
 			{
 				if (Vector3.Distance(item.transform.position, base.transform.position) < distanceToOn)
 				{
-					objectToDisable.SetActive(true);
+					near = true;
 					break;
 				}
 			}
 		}
+		objectToDisable.SetActive(near);
 		yield return new WaitForSeconds(2f);
 		// Restarting keeps the check going until this object is disabled or destroyed.
 		StartCoroutine(checkVicinity());

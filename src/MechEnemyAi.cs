@@ -120,7 +120,7 @@ public class MechEnemyAi : MonoBehaviour
                 }
                 // Jets cannot be chased, so a follow-type mech acts as stationary while the player
                 // is a jet.
-                if (aiType == AiType.Stationary || (aiType == AiType.FollowPlayer && player == CurrentPlayer.jet))
+                else if (aiType == AiType.Stationary || (aiType == AiType.FollowPlayer && player == CurrentPlayer.jet))
                 {
                     if (dist < attackDistance)
                     {
@@ -212,8 +212,7 @@ public class MechEnemyAi : MonoBehaviour
             yield return new WaitForSeconds(2);
             muzzleFlash.SetActive(false);
             isShooting = false;
-            // A mech fires after the flash ends. Anti-aircraft units go through the same wait, but
-            // BulletSpawn only spawns for mechs.
+            // A mech fires after the flash ends.
             BulletSpawn();
         }
         if (modelType == ModelType.antiAircraft)
@@ -225,7 +224,7 @@ public class MechEnemyAi : MonoBehaviour
     }
     void BulletSpawn()
     {
-        if (modelType == ModelType.mech) {
+        if (modelType == ModelType.mech || modelType == ModelType.antiAircraft) {
             for (int i = 0; i < spawnPoints.Length; i++)
             {
                 Instantiate(bullet, spawnPoints[i].position, spawnPoints[i].rotation);

@@ -35,12 +35,14 @@ public class MegaMissionManager : MonoBehaviour
 
     public void StartMission(UnityAction act = null, string missionType = null)
     {
-        // A named start skips the hasMission guard and does not set currentMission or the
-        // callback, so EndMission reports index -1 and calls no callback.
+        // A named start skips the hasMission guard.
         if(missionType != null)
         {
             int index = missonManager(missionType);
             missions[index].StartMissionCaller(EndMission);
+            currentMission = missions[index];
+            hasMission = true;
+            action = act;
             LanletraAnalyticsManager.reportLevelStart(index);
         }
         else if (missions.Count > 0 && !hasMission && missionType == null)
@@ -57,8 +59,8 @@ public class MegaMissionManager : MonoBehaviour
         else
         {
             Debug.Log("Already has a  mission");
+            return;
         }
-        // The start time is reset even when the mission was refused.
         missionStartedTimeStamp = Time.realtimeSinceStartup;
     }  
     int MissionNo()

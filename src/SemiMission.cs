@@ -60,7 +60,7 @@ public class SemiMission : MonoBehaviour
 
         if (isActive && Input.GetKeyDown("z"))
         {
-            WatchVideo();
+            Fail();
         }
     }
 

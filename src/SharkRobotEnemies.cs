@@ -144,6 +144,7 @@ public class SharkRobotEnemies : EnemiesBaseForSharkRobot
         gameObject.tag = "Untagged";
 
         // Materials are stored in renderer order so AddToPoolAgain can put them back by index.
+        originalMaterial.Clear();
         foreach (MeshRenderer m in meshRendere)
         {
             originalMaterial.Add(m.material);

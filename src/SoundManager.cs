@@ -107,6 +107,7 @@ public class SoundManager : MonoBehaviourSingletonPersistent<SoundManager>
     public void ResumeAll()
     {
         bgAmbientCity.Play();
+        bgMission.UnPause();
         effects.Play();
     }
 

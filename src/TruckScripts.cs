@@ -55,7 +55,7 @@ public class TruckScripts : MonoBehaviour
 
     void Update()
     {
-        if (!reached)
+        if (!reached && !isDead)
         {
             float d = Vector3.Distance(transform.position, destination.position);
             // Straight-line distance. reached latches, so OnReach runs once.
@@ -94,7 +94,7 @@ public class TruckScripts : MonoBehaviour
         // A destroyed truck counts toward the target and also as gone from the wave.
         truckScene.TotalDestroyed();
         truckScene.TruckEliminates();
-        GetComponent<Rigidbody>().AddExplosionForce(10000, transform.forward, 100);
+        GetComponent<Rigidbody>().AddExplosionForce(10000, transform.position, 100);
         GetComponent<Rigidbody>().AddForce(transform.up * 1000f);
         Instantiate(truckScene.particle, transform.position, transform.rotation, this.transform);
 

@@ -73,7 +73,7 @@ public class TruckWeapon : MonoBehaviour
             }
             else
             {
-                transform.LookAt(Vector3.forward);
+                transform.LookAt(transform.position + Vector3.forward);
             }
         }
         else

@@ -29,20 +29,20 @@ public class TurnOnInVicinity : MonoBehaviour {
 
     IEnumerator checkVicinity()
     {
-        // Turned off first and back on if any followed object is close, so it stays off while both
-        // are out of range.
-        objectToDisable.SetActive(false);
+        // Set once a check, so it is not toggled off and on while a followed object stays close.
+        bool near = false;
         if (toFollow.Count > 0)
         {
             foreach (GameObject g in toFollow)
             {
                 if (Vector3.Distance(g.transform.position, transform.position) < distanceToOn)
                 {
-                    objectToDisable.SetActive(true);
+                    near = true;
                     break;
                 }
             }
         }
+        objectToDisable.SetActive(near);
         yield return new WaitForSeconds(2);
         // Each check starts a fresh coroutine after its wait instead of looping.
         StartCoroutine(checkVicinity());

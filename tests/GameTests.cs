@@ -188,15 +188,18 @@ public class GameTests : Play
         Wait(3.1f);
         Assert.Empty(Find("Convoy").GetComponentsInChildren<TruckScripts>(true));
         Assert.Empty(Find("EscortSpawner").GetComponentsInChildren<AircraftEnemyScript>(true));
-        Wait(1f);
-        Manager.currentScene = 1;
-        Send("LocalGameManager", "OnCloseHealthUp");
-        Wait(6.1f);
-        for (int i = 0; i < 3; i++)
+        for (int run = 0; run < 2; run++)
         {
-            convoy.GetComponentInChildren<TruckScripts>().TakeDamage(20);
+            Wait(1f);
+            Manager.currentScene = 1;
+            Send("LocalGameManager", "OnCloseHealthUp");
             Wait(6.1f);
+            for (int i = 0; i < 3; i++)
+            {
+                convoy.GetComponentInChildren<TruckScripts>().TakeDamage(20);
+                Wait(6.1f);
+            }
+            Assert.False(Shown("Convoy"));
         }
-        Assert.False(Shown("Convoy"));
     }
 }

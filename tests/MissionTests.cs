@@ -52,7 +52,7 @@ public class MissionTests : Play
         Assert.Equal(0, Mega.missonManager("Nowhere"));
         Mega.StartMission(null, "Nowhere");
         Assert.Single(Mega.missions[0].semiMissions, s => s.isActive);
-        Assert.False(Mega.hasMission);
+        Assert.True(Mega.hasMission);
         for (int i = 0; i < 30; i++)
         {
             Mega.StartMission(() => { });
@@ -138,9 +138,6 @@ public class MissionTests : Play
         semi.StartMission(() => { });
         GameObject first = semi.temp[0];
         Press(KeyCode.Z);
-        Assert.Equal(2, semi.temp.Count);
-        semi.Fail();
-        Assert.Empty(semi.temp);
         EngineLoop.Frame(0.1f);
         Assert.False(first);
         Assert.Single(semi.temp);

@@ -12,6 +12,7 @@ public class WorldTests : Play
     public void PauseResumeAndScreens()
     {
         Game(tutorialDone: 0);
+        MegaMissionManager.megaMission.StartMission(() => { });
         Get<UnityEngine.UI.Slider>("Throttle").value = 1f;
         Send("LocalGameManager", "OnPause");
         Assert.True(Shown("PausePanel"));
@@ -26,7 +27,7 @@ public class WorldTests : Play
         Assert.False(Shown("PausePanel"));
         Assert.Equal(1f, AudioListener.volume);
         Assert.Equal(1f, Time.timeScale);
-        Assert.True(Get<AudioSource>("CitySound").isPlaying);
+        Assert.True(Get<AudioSource>("CitySound").isPlaying && Get<AudioSource>("MissionSound").isPlaying);
         Assert.Contains("Ad: interstitial 2", Output);
         Send("LocalGameManager", "TurnOffWeaponIcons");
         Assert.False(Shown("MissileButton"));
@@ -83,6 +84,7 @@ public class WorldTests : Play
         Move("Jet", -200f, 0f, -100f);
         Wait(2f);
         Assert.DoesNotContain("antiAircraftFiring", Output);
+        Assert.Equal(Vector3.zero.ToString(), turret.transform.eulerAngles.ToString());
         Move("Jet", -200f, 50f, -170f);
         Wait(1.1f);
         Assert.Contains("Sound: AntiAircraftGun plays antiAircraftFiring", Output);
@@ -128,11 +130,18 @@ public class WorldTests : Play
         Wait(18f);
         Assert.Equal("ShootRocket", Get<Animation>("Mech").playing);
         Assert.NotNull(Find("Rocket(Clone)"));
+        Move("Robot", mech.transform.position.x + 20f, 0f, mech.transform.position.z);
+        Wait(0.2f);
+        Assert.Equal(90f, mech.transform.eulerAngles.y, 1);
         mech.ApplyDamage(49);
         Assert.True(mech.isAlive);
         mech.ApplyDamage(1);
         Assert.False(mech.isAlive);
         Assert.Equal("Death", Get<Animation>("Mech").playing);
+        Move("Jet", -350f, 50f, 400f);
+        Wait(2.1f);
+        Assert.NotNull(Find("Shell(Clone)"));
+        Assert.Equal(90f, Find("AntiAircraftUnit").transform.eulerAngles.y, 1);
     }
 
     [Fact]
@@ -151,6 +160,11 @@ public class WorldTests : Play
         Assert.Equal("Scorched", Get<MeshRenderer>("MineShell").material.name);
         Assert.False(Shown("MineGuard"));
         Assert.Contains("Sound: SeaMine plays battleShipBlastSound", Output);
+        Wait(8f);
+        Assert.Equal("MineMetal", Get<MeshRenderer>("MineShell").material.name);
+        mine.gameObject.SetActive(false);
+        mine.gameObject.SetActive(true);
+        mine.TakeDamage(40);
         Wait(8f);
         Assert.Equal("MineMetal", Get<MeshRenderer>("MineShell").material.name);
     }

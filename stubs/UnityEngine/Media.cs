@@ -18,6 +18,7 @@ namespace UnityEngine
         public bool playOnAwake = true;
         public int priority = 128;
         public bool isPlaying;
+        bool paused;
 
         void Say(AudioClip sound) => Console.WriteLine("Sound: " + name + " plays " + (sound ? sound.name : "nothing"));
 
@@ -29,9 +30,19 @@ namespace UnityEngine
 
         public void PlayOneShot(AudioClip sound) => Say(sound);
 
-        public void Pause() => isPlaying = false;
+        public void Pause()
+        {
+            paused = isPlaying;
+            isPlaying = false;
+        }
 
-        public void Stop() => isPlaying = false;
+        public void UnPause()
+        {
+            if (paused) Play();
+            paused = false;
+        }
+
+        public void Stop() => isPlaying = paused = false;
     }
 
     public class AudioListener : Behaviour
