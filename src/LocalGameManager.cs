@@ -1,4 +1,3 @@
-using ConsoliParticle;
 using HWRWeaponSystem;
 using Invector.CharacterController;
 using LanleTra.CoreSDK;

@@ -1,4 +1,3 @@
-using ConsoliLake;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

@@ -37,16 +37,6 @@ public class ConsoliAds : MonoBehaviour
     public void ShowBanner(int slot) => Console.WriteLine("Ad: banner " + slot);
 }
 
-namespace ConsoliParticle
-{
-    // Only named by a using in the game: a namespace with no type in it is not seen from another assembly.
-    static class Namespace { }
-}
-namespace ConsoliLake
-{
-    // Only named by a using in the game: a namespace with no type in it is not seen from another assembly.
-    static class Namespace { }
-}
 namespace UnityEngine.Advertisements
 {
     // Only named by a using in the game: a namespace with no type in it is not seen from another assembly.
