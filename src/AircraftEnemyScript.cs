@@ -45,13 +45,13 @@ public class AircraftEnemyScript : MonoBehaviour
 	private void Start()
 	{
 		damge = 2;
-		damage.sender = base.transform;
+		damage.sender = transform;
 		damage.damageValue = damge;
 		// Shoot runs once a second, starting after one second, and does nothing while the player
 		// is out of range.
 		InvokeRepeating("Shoot", 1f, 1f);
 		currentHealth = health;
-		if ((bool)base.gameObject.GetComponent<AudioSource>())
+		if (gameObject.GetComponent<AudioSource>())
 		{
 			aud = GetComponent<AudioSource>();
 			aud.playOnAwake = false;
@@ -60,7 +60,7 @@ public class AircraftEnemyScript : MonoBehaviour
 		}
 		else
 		{
-			aud = base.gameObject.AddComponent<AudioSource>();
+			aud = gameObject.AddComponent<AudioSource>();
 			aud.playOnAwake = false;
 			aud.loop = false;
 			aud.volume = 0.5f;
@@ -74,7 +74,7 @@ public class AircraftEnemyScript : MonoBehaviour
 			// Re-read every frame, so the turret always tracks whichever player PlayerManager
 			// currently reports.
 			target = PlayerManager.instance.currentPlayer;
-			float num = Vector3.Distance(target.transform.position, base.transform.position);
+			float num = Vector3.Distance(target.transform.position, transform.position);
 			if (num <= distanceToAttack)
 			{
 				shootTrue = true;
@@ -85,14 +85,14 @@ public class AircraftEnemyScript : MonoBehaviour
 			}
 			if (shootTrue)
 			{
-				base.transform.LookAt(target);
+				transform.LookAt(target);
 				// After LookAt, only the pitch is clamped to minXrot..maxXrot; yaw and roll are
 				// kept.
-				base.transform.rotation = Quaternion.Euler(ClampAngle(base.transform.eulerAngles.x, minXrot, maxXrot), base.transform.eulerAngles.y, base.transform.eulerAngles.z);
+				transform.rotation = Quaternion.Euler(ClampAngle(transform.eulerAngles.x, minXrot, maxXrot), transform.eulerAngles.y, transform.eulerAngles.z);
 			}
 			else
 			{
-				base.transform.LookAt(base.transform.position + base.transform.forward);
+				transform.LookAt(transform.position + transform.forward);
 			}
 		}
 	}
@@ -109,12 +109,12 @@ public class AircraftEnemyScript : MonoBehaviour
 		{
 			aud.PlayOneShot(SoundManager.Instance.antiAircraftFiring);
 			StartCoroutine(MuzzleFlash());
-			Object.Instantiate(bulletEffect, muzzleFlash.transform.position, muzzleFlash.transform.rotation);
+			Instantiate(bulletEffect, muzzleFlash.transform.position, muzzleFlash.transform.rotation);
 			if (hit.collider.tag == "Player")
 			{
 				// Characters with the Invector controller take the vDamage; other player forms get
 				// ApplyDamage by message, and a missing receiver is ignored.
-				if ((bool)hit.collider.GetComponent<vThirdPersonController>())
+				if (hit.collider.GetComponent<vThirdPersonController>())
 				{
 					hit.collider.GetComponent<vCharacter>().TakeDamage(damage, false);
 				}
@@ -191,13 +191,13 @@ public class AircraftEnemyScript : MonoBehaviour
 
 	private void OnDeath()
 	{
-		Object.Instantiate(deathParticle, base.transform.position, base.transform.rotation, base.transform);
+		Instantiate(deathParticle, transform.position, transform.rotation, transform);
 		aud.volume = 1f;
 		aud.priority = 0;
 		aud.PlayOneShot(SoundManager.Instance.antiAirCraftSound);
 		// The delay lets the death sound and particle play; the particle is parented here and is
 		// removed with the turret.
-		Object.Destroy(base.gameObject, 0.8f);
+		Destroy(gameObject, 0.8f);
 		if (act != null)
 		{
 			act();

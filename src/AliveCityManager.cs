@@ -34,12 +34,12 @@ public class AliveCityManager : MonoBehaviour
 			if (num == 0)
 			{
 				Vector3 position = pointsToTransformAt[i].transform.position + pointsToTransformAt[i].transform.right * 10f;
-				Object.Instantiate(prefabsToSpawn[num], position, prefabsToSpawn[num].transform.rotation);
+				Instantiate(prefabsToSpawn[num], position, prefabsToSpawn[num].transform.rotation);
 			}
 			else if (num == 1)
 			{
 				Vector3 position2 = pointsToTransformAt[i].transform.position + pointsToTransformAt[i].transform.right * 10f;
-				Object.Instantiate(prefabsToSpawn[num], position2, prefabsToSpawn[num].transform.rotation);
+				Instantiate(prefabsToSpawn[num], position2, prefabsToSpawn[num].transform.rotation);
 			}
 		}
 	}

@@ -14,6 +14,6 @@ public class ArrowLookAt : MonoBehaviour
 	private void Update()
 	{
 		// Turned every frame so the arrow keeps pointing at the target.
-		base.transform.LookAt(target.transform.position);
+		transform.LookAt(target.transform.position);
 	}
 }

@@ -14,7 +14,7 @@ public class ArrowsVicinityCheck : MonoBehaviour
 
 	private void Start()
 	{
-		objectToDisable = base.transform.GetChild(0).gameObject;
+		objectToDisable = transform.GetChild(0).gameObject;
 		toFollow.Add(PlayerManager.instance.car);
 		toFollow.Add(PlayerManager.instance.robot);
 		StartCoroutine(checkVicinity());
@@ -34,7 +34,7 @@ public class ArrowsVicinityCheck : MonoBehaviour
 		{
 			foreach (GameObject item in toFollow)
 			{
-				if (Vector3.Distance(item.transform.position, base.transform.position) < distanceToOn)
+				if (Vector3.Distance(item.transform.position, transform.position) < distanceToOn)
 				{
 					near = true;
 					break;

@@ -100,7 +100,7 @@ public class BaseEnemiesScene : CustomSceneMangement
 		for (int i = 0; i < waypointEnemiesCount; i++)
 		{
 			GameObject gameObject = MonoBehaviourSingleton<ScenePoolManagerForEnemies>.Instance.InstantaiateEnemies();
-			gameObject.transform.parent = base.transform;
+			gameObject.transform.parent = transform;
 			gameObject.transform.position = enemiesPositionwithWayPoint[i].position;
 			gameObject.transform.rotation = enemiesPositionwithWayPoint[i].rotation;
 			gameObject.GetComponent<HEnemy>().aiType = AIType.patrol;
@@ -123,7 +123,7 @@ public class BaseEnemiesScene : CustomSceneMangement
 		for (int i = 0; i < staticEnemiesCount; i++)
 		{
 			GameObject gameObject = MonoBehaviourSingleton<ScenePoolManagerForEnemies>.Instance.InstantaiateEnemies();
-			gameObject.transform.parent = base.transform;
+			gameObject.transform.parent = transform;
 			gameObject.transform.position = statiEnemiesPosition[i].position;
 			gameObject.transform.rotation = statiEnemiesPosition[i].rotation;
 			gameObject.GetComponent<HEnemy>().aiType = AIType.stationaryAttack;
@@ -158,7 +158,7 @@ public class BaseEnemiesScene : CustomSceneMangement
 		LocalGameManager.instance.OnComplete();
 		// Enemies are parented to this object, so disabling it also deactivates any that remain.
 		// Enabling it again restarts the mission.
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	private void Start()

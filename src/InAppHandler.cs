@@ -7,9 +7,9 @@ public class InAppHandler : MonoBehaviour
 	private void Start()
 	{
 		// Hides this object only when ads were already bought and its name contains RemoveAds.
-		if (PlayerPrefs.GetInt("RemoveAds") == 1 && base.gameObject.name.Contains("RemoveAds"))
+		if (PlayerPrefs.GetInt("RemoveAds") == 1 && gameObject.name.Contains("RemoveAds"))
 		{
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 		}
 	}
 
