@@ -83,7 +83,6 @@ public class LocalGameManager : MonoBehaviour
     }
     public void SetUnderWaterScene(bool check)
     {
-        bool val=true;
         PlayerManager.instance.underWater=check;
         // Fog follows the flag, and the ambient clip is only swapped when a different one is
         // playing, so repeated calls do not restart the track.
@@ -95,7 +94,7 @@ public class LocalGameManager : MonoBehaviour
                 MonoBehaviourSingletonPersistent<SoundManager>.Instance.CityBgSound(MonoBehaviourSingletonPersistent<SoundManager>.Instance.citybg);
             }
         }
-        else if(check==val)
+        else if(check)
         {
             RenderSettings.fog=check;
             if( MonoBehaviourSingletonPersistent<SoundManager>.Instance.bgAmbientCity.clip != MonoBehaviourSingletonPersistent<SoundManager>.Instance.chaseChase)

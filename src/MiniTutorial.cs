@@ -71,12 +71,7 @@ public class MiniTutorial : MonoBehaviour
     IEnumerator WaitForActionToComplete()
     {
         // Waits until condition is set, normally by ActionToComplete while the step is active.
-        yield return new WaitUntil(
-        ()=>
-        {
-            bool yes = true;
-            return this.condition == yes;
-        });
+        yield return new WaitUntil(()=>this.condition);
         Debug.Log("Tutorial Name"+tutorialName);
         // Steps other than "Transformer" stay on screen for 2 more seconds.
         if(this.isActive && tutorialName!="Transformer")

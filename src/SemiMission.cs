@@ -105,12 +105,10 @@ public class SemiMission : MonoBehaviour
         // set in the Inspector for missionStatement is replaced.
         if (aiMission)
         {
-            missionStatement = string.Empty;
             missionStatement = MegaMissionManager.megaMission.objectiveStartCarChase[Random.Range(0, MegaMissionManager.megaMission.objectiveStartCarChase.Length)];
         }
         if (!aiMission)
         {
-            missionStatement = string.Empty;
             missionStatement = MegaMissionManager.megaMission.objectiveStartShooting[Random.Range(0, MegaMissionManager.megaMission.objectiveStartShooting.Length)];
         }
 
@@ -419,7 +417,6 @@ public class SemiMission : MonoBehaviour
             isActive = false;
             hasFun = false;
 
-            missionEndStatement = string.Empty;
             missionEndStatement = MegaMissionManager.megaMission.objectiveEnd[UnityEngine.Random.Range(0, MegaMissionManager.megaMission.objectiveEnd.Length)];
 			//To Show the Objective end statement 
             ObjectiveManager.instance.StartText(missionEndStatement, endHeading);

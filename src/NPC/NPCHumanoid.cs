@@ -106,8 +106,7 @@ namespace NPC
             if(hasTarget)
             {
                 float dis = Vector3.Distance(transform.position, moveTarget.position);
-                Vector3 lookTar = new Vector3(moveTarget.position.x, moveTarget.position.y, moveTarget.position.z);
-                transform.LookAt(lookTar);
+                transform.LookAt(moveTarget.position);
                 if (dis <= values.normalStopDistance && isAlive)
                 {
                     hasTarget = false;
