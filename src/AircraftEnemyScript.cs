@@ -74,8 +74,8 @@ public class AircraftEnemyScript : MonoBehaviour
 			// Re-read every frame, so the turret always tracks whichever player PlayerManager
 			// currently reports.
 			target = PlayerManager.instance.currentPlayer;
-			float num = Vector3.Distance(target.transform.position, transform.position);
-			if (num <= distanceToAttack)
+			float distance = Vector3.Distance(target.transform.position, transform.position);
+			if (distance <= distanceToAttack)
 			{
 				shootTrue = true;
 			}

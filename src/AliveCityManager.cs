@@ -30,16 +30,16 @@ public class AliveCityManager : MonoBehaviour
 	{
 		for (int i = 0; i < pointsToTransformAt.Length; i++)
 		{
-			int num = Random.Range(0, prefabsToSpawn.Length);
-			if (num == 0)
+			int index = Random.Range(0, prefabsToSpawn.Length);
+			if (index == 0)
 			{
 				Vector3 position = pointsToTransformAt[i].transform.position + pointsToTransformAt[i].transform.right * 10f;
-				Instantiate(prefabsToSpawn[num], position, prefabsToSpawn[num].transform.rotation);
+				Instantiate(prefabsToSpawn[index], position, prefabsToSpawn[index].transform.rotation);
 			}
-			else if (num == 1)
+			else if (index == 1)
 			{
-				Vector3 position2 = pointsToTransformAt[i].transform.position + pointsToTransformAt[i].transform.right * 10f;
-				Instantiate(prefabsToSpawn[num], position2, prefabsToSpawn[num].transform.rotation);
+				Vector3 position = pointsToTransformAt[i].transform.position + pointsToTransformAt[i].transform.right * 10f;
+				Instantiate(prefabsToSpawn[index], position, prefabsToSpawn[index].transform.rotation);
 			}
 		}
 	}

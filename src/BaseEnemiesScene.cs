@@ -99,22 +99,21 @@ public class BaseEnemiesScene : CustomSceneMangement
 		// as many entries.
 		for (int i = 0; i < waypointEnemiesCount; i++)
 		{
-			GameObject gameObject = MonoBehaviourSingleton<ScenePoolManagerForEnemies>.Instance.InstantaiateEnemies();
-			gameObject.transform.parent = transform;
-			gameObject.transform.position = enemiesPositionwithWayPoint[i].position;
-			gameObject.transform.rotation = enemiesPositionwithWayPoint[i].rotation;
-			gameObject.GetComponent<HEnemy>().aiType = AIType.patrol;
+			GameObject enemy = MonoBehaviourSingleton<ScenePoolManagerForEnemies>.Instance.InstantaiateEnemies();
+			enemy.transform.parent = transform;
+			enemy.transform.position = enemiesPositionwithWayPoint[i].position;
+			enemy.transform.rotation = enemiesPositionwithWayPoint[i].rotation;
+			enemy.GetComponent<HEnemy>().aiType = AIType.patrol;
 			for (int j = 0; j < wapointList[i].waypoints.Length; j++)
 			{
-				gameObject.GetComponent<HEnemy>().SetPatrolPoints(wapointList[i].waypoints[j]);
+				enemy.GetComponent<HEnemy>().SetPatrolPoints(wapointList[i].waypoints[j]);
 			}
-			GameObject gameObject2 = gameObject;
-			gameObject2.SetActive(true);
+			enemy.SetActive(true);
 			if (underWaterMission)
 			{
-				gameObject2.GetComponent<HEnemy>().isUnderWater = true;
+				enemy.GetComponent<HEnemy>().isUnderWater = true;
 			}
-			gameObject2.GetComponent<HEnemy>().OnDeadCallerAction(EliminateEnemies);
+			enemy.GetComponent<HEnemy>().OnDeadCallerAction(EliminateEnemies);
 		}
 	}
 
@@ -122,18 +121,17 @@ public class BaseEnemiesScene : CustomSceneMangement
 	{
 		for (int i = 0; i < staticEnemiesCount; i++)
 		{
-			GameObject gameObject = MonoBehaviourSingleton<ScenePoolManagerForEnemies>.Instance.InstantaiateEnemies();
-			gameObject.transform.parent = transform;
-			gameObject.transform.position = statiEnemiesPosition[i].position;
-			gameObject.transform.rotation = statiEnemiesPosition[i].rotation;
-			gameObject.GetComponent<HEnemy>().aiType = AIType.stationaryAttack;
-			GameObject gameObject2 = gameObject;
-			gameObject2.SetActive(true);
+			GameObject enemy = MonoBehaviourSingleton<ScenePoolManagerForEnemies>.Instance.InstantaiateEnemies();
+			enemy.transform.parent = transform;
+			enemy.transform.position = statiEnemiesPosition[i].position;
+			enemy.transform.rotation = statiEnemiesPosition[i].rotation;
+			enemy.GetComponent<HEnemy>().aiType = AIType.stationaryAttack;
+			enemy.SetActive(true);
 			if (underWaterMission)
 			{
-				gameObject2.GetComponent<HEnemy>().isUnderWater = true;
+				enemy.GetComponent<HEnemy>().isUnderWater = true;
 			}
-			gameObject2.GetComponent<HEnemy>().OnDeadCallerAction(EliminateEnemies);
+			enemy.GetComponent<HEnemy>().OnDeadCallerAction(EliminateEnemies);
 		}
 	}
 

@@ -38,7 +38,7 @@ public class MegaMissionManager : MonoBehaviour
         // A named start skips the hasMission guard.
         if(missionType != null)
         {
-            int index = missonManager(missionType);
+            int index = MissionIndex(missionType);
             missions[index].StartMissionCaller(EndMission);
             currentMission = missions[index];
             hasMission = true;
@@ -48,13 +48,13 @@ public class MegaMissionManager : MonoBehaviour
         else if (missions.Count > 0 && !hasMission && missionType == null)
         {
             // MissionNo only returns 0 or 1, so at least two missions must exist.
-            int indexx = MissionNo();
-            missions[indexx].StartMissionCaller(EndMission);
-            currentMission = missions[indexx];
+            int index = MissionNo();
+            missions[index].StartMissionCaller(EndMission);
+            currentMission = missions[index];
             hasMission = true;
             action = act;
             ClearPrevious();
-            LanletraAnalyticsManager.reportLevelStart(indexx);
+            LanletraAnalyticsManager.reportLevelStart(index);
         }
         else
         {
@@ -67,29 +67,29 @@ public class MegaMissionManager : MonoBehaviour
     {
         // Random value from 0 to 99: values up to 50 and from 81 to 90 give 0 (61%), the rest give
         // 1 (39%).
-        int index = Random.Range(0,100);
-        if(index<=50)
+        int percent = Random.Range(0,100);
+        if(percent<=50)
         {
-            return index=0;
+            return 0;
         }
-        else if(index>=51 && index<=80)
+        else if(percent>=51 && percent<=80)
         {
-            return index=1;
+            return 1;
         }
-        else if(index>=81 && index<=90)
+        else if(percent>=81 && percent<=90)
         {
-            return index=0;
+            return 0;
         }
         else 
         {
-            return index=1;
+            return 1;
         }
     }
-    public int missonManager(string str)
+    public int MissionIndex(string missionName)
     {
         for(int i = 0; i < missions.Count; i++)
         {
-            if(missions[i].missionName.ToString() == str)
+            if(missions[i].missionName.ToString() == missionName)
             {
                 return i;
             }

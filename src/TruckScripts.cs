@@ -9,7 +9,7 @@ public class TruckScripts : MonoBehaviour
 {
     NavMeshAgent agent;
     Transform destination;
-    float currentHelath;
+    float currentHealth;
     TruckScene truckScene;
     int distanceToEnd;
     bool reached;
@@ -29,7 +29,7 @@ public class TruckScripts : MonoBehaviour
         truckScene = GetComponentInParent<TruckScene>();
         // All settings come from the parent TruckScene, so the truck must be instantiated under
         // one.
-        currentHelath = truckScene.truckTotalHealh;
+        currentHealth = truckScene.truckTotalHealh;
         destination = truckScene.EndPosition;
         agent.SetDestination(destination.position);
         agent.speed = truckScene.truckSpeed;
@@ -76,10 +76,10 @@ public class TruckScripts : MonoBehaviour
     public void TakeDamage(int damage)
     {
         // Hits after health reaches zero are ignored, so OnDead runs once.
-        if (currentHelath > 0)
+        if (currentHealth > 0)
         {
-            currentHelath -= damage;
-            if (currentHelath <= 0)
+            currentHealth -= damage;
+            if (currentHealth <= 0)
             {
                 OnDead();
             }

@@ -48,8 +48,8 @@ public class MissionTests : Play
         int[] picks = Enumerable.Range(0, 10000).Select(i => (int)missionNo.Invoke(Mega, null)).ToArray();
         Assert.All(picks, p => Assert.InRange(p, 0, 1));
         Assert.InRange(picks.Count(p => p == 0), 5800, 6400);
-        Assert.Equal(1, Mega.missonManager("Chase"));
-        Assert.Equal(0, Mega.missonManager("Nowhere"));
+        Assert.Equal(1, Mega.MissionIndex("Chase"));
+        Assert.Equal(0, Mega.MissionIndex("Nowhere"));
         Mega.StartMission(null, "Nowhere");
         Assert.Single(Mega.missions[0].semiMissions, s => s.isActive);
         Assert.True(Mega.hasMission);
